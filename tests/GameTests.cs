@@ -23,7 +23,12 @@ public class GameTests
     public void SpaceOnTheTitleFadesItOutScrollsTheBackgroundsAndStartsTheStory()
     {
         Press(" ");
-        Wait(0.9f);
+        bool blinked = false;
+        for (int i = 0; i < 45; i++) {
+            Press("");
+            blinked |= Text("PressSpace") == string.Empty;
+        }
+        Assert.True(blinked);
         Assert.Contains("TitleText: Type 100 words", Program.Screen());
         WaitUntil(() => Program.Screen().Contains("Page1Line1: Page 1, line 1"));
         Assert.DoesNotContain("TitleText", Program.Screen());

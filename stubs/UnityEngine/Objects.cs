@@ -145,7 +145,7 @@ namespace UnityEngine
     /// </summary>
     public class AudioSource : Component
     {
-        public float volume = 1f;
+        public float volume;
 
         public void Play()
         {
@@ -157,7 +157,7 @@ namespace UnityEngine
     /// </summary>
     public class Light : Component
     {
-        public float intensity = 1f;
+        public float intensity;
     }
 
     /// <summary>
