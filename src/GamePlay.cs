@@ -77,10 +77,8 @@ public class GamePlay : MonoBehaviour
 
                 wordTextMesh.text = ColorLetterCorrect(currentWord, wordindex);
                 wordindex++;
-                // A word is finished once wordindex reaches Length - 1, so its last character is
-                // never typed. This assumes each word keeps a trailing character, such as '\r'
-                // from a CRLF list.
-                if (wordindex >= currentWord.Length - 1) {
+                // A word is finished once all its letters are typed.
+                if (wordindex >= currentWord.Length) {
                     combo++;
                     // Score is 5 per typed letter times the combo. Example: a word with 4 typed
                     // letters at combo 3 gives 5*4*3 = 60.
@@ -169,9 +167,9 @@ public class GamePlay : MonoBehaviour
 
     private void FillList(TextAsset textAsset) {
         string fullText = textAsset.text;
-        // Splitting on '\n' alone leaves any '\r' on each word, and a trailing newline adds an
-        // empty entry.
-        string[] array = fullText.Split('\n');
+        // Splitting on both line-break characters and dropping empty entries reads CRLF and LF
+        // lists alike, with or without a trailing newline.
+        string[] array = fullText.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
         foreach (string text in array) {
             wordList.Add(text);
         }

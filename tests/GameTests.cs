@@ -91,6 +91,8 @@ public class GameTests
     public void TypingMarksEachLetterAndScoresAWordByItsLettersAndCombo()
     {
         PlayerPrefs.SetInt("highscore", 777);
+        // A list with LF line endings and a trailing newline.
+        Find("UI").GetComponent<GamePlay>().list = new TextAsset("cat\ndog\nfox\nowl\nbee\n");
         StartTyping();
         Assert.Equal("777", Text("BestScore"));
         string word = Text("Word");
@@ -111,7 +113,9 @@ public class GameTests
         string second = Text("Word");
         TypeWord(second);
         Press("");
-        Assert.Equal((5 * (word.Length - 1) + 5 * (second.Length - 1) * 2).ToString(), Text("Score"));
+        Assert.Equal((5 * word.Length + 5 * second.Length * 2).ToString(), Text("Score"));
+        Assert.NotEqual(string.Empty, Text("NextWord"));
+        Assert.NotEqual(string.Empty, Text("SecondNextWord"));
     }
 
     [Fact]
@@ -198,11 +202,11 @@ public class GameTests
     }
 
     /// <summary>
-    /// Types a word, a key a frame, up to its trailing '\r'.
+    /// Types a word, a key a frame.
     /// </summary>
     private static void TypeWord(string word)
     {
-        foreach (char c in word.TrimEnd('\r')) {
+        foreach (char c in word) {
             Press(c.ToString());
         }
     }
