@@ -25,8 +25,7 @@ public class gif_bg : MonoBehaviour
         if (timer >= animationSpeed) {
 
             meshRenderer.material = animationFrames[index];
-            // Wraps at 20, so animationFrames must hold at least 20 materials.
-            index = (int)Mathf.Repeat(index + 1, 20);
+            index = (int)Mathf.Repeat(index + 1, animationFrames.Length);
             timer = 0;
         }
     }
