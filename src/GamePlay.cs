@@ -99,13 +99,13 @@ public class GamePlay : MonoBehaviour
                         timeValue.GetComponent<TextMesh>().text = timer.ToString();
                         // WPM is 100 words over the minutes taken. Example: 120 s gives 100/2 =
                         // 50.
-                        int temp = Mathf.FloorToInt((float)((100d / (timer * ((double) 1/ 60)))));
-                        wpmValue.GetComponent<TextMesh>().text = temp.ToString();
+                        int wpm = Mathf.FloorToInt((float)(100d / (timer * (1d / 60))));
+                        wpmValue.GetComponent<TextMesh>().text = wpm.ToString();
                         errorValue.GetComponent<TextMesh>().text = errors.ToString();
                         // Final score is the score plus 100 per WPM minus 50 per error, matching
                         // the count-ups on the results screen.
-                        int finalscore = score + (temp * 100) - (errors * 50);
-                        this.gameObject.GetComponent<FadeInUI>().FadeOut(errors, temp, finalscore, highscore, score);
+                        int finalscore = score + (wpm * 100) - (errors * 50);
+                        this.gameObject.GetComponent<FadeInUI>().FadeOut(errors, wpm, finalscore, highscore, score);
 
                     } 
                 } else {
@@ -123,9 +123,9 @@ public class GamePlay : MonoBehaviour
     }
 
     private void FixedUpdate() {
-        scoreTextMesh.text = score.ToString() + string.Empty;
+        scoreTextMesh.text = score.ToString();
         comboTextMesh.text = combo.ToString() + "x";
-        wordValueTextMesh.text = wordsToType.ToString() + string.Empty;
+        wordValueTextMesh.text = wordsToType.ToString();
 
         if (!gameOver) {
             timer += Time.deltaTime;
