@@ -87,8 +87,8 @@ public class FadeStory : MonoBehaviour
                 nextStoryFade.FadeIn();
             }
         } else {
-            gif_bg[] lists = GameObject.FindGameObjectWithTag("GameController").GetComponentsInChildren<gif_bg>();
-            foreach (gif_bg f in lists) {
+            gif_bg[] backgrounds = GameObject.FindGameObjectWithTag("GameController").GetComponentsInChildren<gif_bg>();
+            foreach (gif_bg f in backgrounds) {
                 f.scrollVelocity = 0.03f;
             }
 
